@@ -1,0 +1,10 @@
+using System;
+
+namespace SmartCodeGen.Providers {
+
+	[Serializable()]
+	public class TabularBase : SchemaBase {
+
+		public TabularBase() { } 
+	}
+}
