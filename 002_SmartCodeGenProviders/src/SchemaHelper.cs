@@ -27,7 +27,7 @@ namespace SmartCodeGen.Providers
 		/// <returns></returns>
 		public static string GetNativeType(ColumnSchema cschema)
 		{
-			return "return NativeType Here";
+			return cschema.NativeType;
 		}
 
 		/// <summary>
@@ -68,7 +68,7 @@ namespace SmartCodeGen.Providers
 			if(cschema.SystemType == typeof(long)) return "0";
 			if(cschema.SystemType == typeof(decimal)) return "0";
 			if(cschema.SystemType == typeof(bool)) return "false";
-			if(cschema.SystemType == typeof(DateTime)) return "Datetime.Now";
+			if(cschema.SystemType == typeof(DateTime)) return "DateTime.Now";
 			else return "null"; 
 		}
 
