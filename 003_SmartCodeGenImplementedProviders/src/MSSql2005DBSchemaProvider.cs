@@ -924,6 +924,189 @@ namespace SmartCodeGen.ImplementedProviders
             return text;
         }
 
+        /// <summary>
+        /// This method returns the parameters of the provided command
+        /// </summary>
+        /// <param name="command">The parent command of the parameters</param>
+        /// <returns>The parameters collection of the provided command, in ordinal order. <see cref="ParameterSchemaCollection "/></returns>
+        public override ParameterSchemaCollection GetCommandParameters(CommandSchema command)
+        {
+            ParameterSchemaCollection parameters = new ParameterSchemaCollection();
+            ParameterSchema parameter = null;
+
+            // IS_NULLABLE is not a column of PARAMETERS; every parameter takes NULL, and the
+            // column reader reads it from here.
+            string sqlCommand =
+                @"select PARAMETER_NAME, PARAMETER_MODE, DATA_TYPE, CHARACTER_MAXIMUM_LENGTH, NUMERIC_PRECISION, NUMERIC_SCALE, 'YES' as IS_NULLABLE
+            from INFORMATION_SCHEMA.PARAMETERS
+            where SPECIFIC_CATALOG = @catalog
+            and SPECIFIC_SCHEMA = @schema
+            and SPECIFIC_NAME = @routineName
+            order by ORDINAL_POSITION";
+
+            SqlConnection connection = new SqlConnection(command.ConnectionString);
+            SqlCommand command1 = new SqlCommand(sqlCommand, connection);
+            AddTextParameter(command1, "@catalog", command.Database.Name);
+            AddTextParameter(command1, "@schema", command.Owner);
+            AddTextParameter(command1, "@routineName", command.Name);
+
+            SqlDataReader reader = null;
+            try
+            {
+                connection.Open();
+                reader = command1.ExecuteReader(CommandBehavior.CloseConnection);
+                while (reader.Read())
+                {
+                    string name = (string)reader["PARAMETER_NAME"];
+                    string nativeType = reader["DATA_TYPE"].ToString();
+                    DbType type = GetDbType(nativeType);
+                    AdditionalColumnInfo info = GetAdditionalColumnInfo(reader);
+
+                    ParameterDirection direction = ParameterDirection.Input;
+                    string mode = reader["PARAMETER_MODE"].ToString().ToUpper();
+                    if (mode == "OUT")
+                        direction = ParameterDirection.Output;
+                    else if (mode == "INOUT")
+                        direction = ParameterDirection.InputOutput;
+
+                    parameter = new ParameterSchema(command, name, direction, type, nativeType, info.Size, info.Precision, info.Scale, info.AllowDbNull);
+                    parameters.Add(parameter);
+                }
+            }
+            catch
+            {
+                throw;
+            }
+            finally
+            {
+                if (reader != null)
+                    reader.Close();
+            }
+            return parameters;
+        }
+
+        /// <summary>
+        /// This method returns the result sets of the provided command
+        /// </summary>
+        /// <param name="command">The command</param>
+        /// <returns>One result schema for each result set that the command returns. <see cref="CommandResultSchemaCollection "/></returns>
+        /// <remarks>
+        /// The procedure runs with CommandBehavior.SchemaOnly and every parameter set to DBNull, so
+        /// only the column metadata comes back.
+        /// </remarks>
+        public override CommandResultSchemaCollection GetCommandResultSchemas(CommandSchema command)
+        {
+            CommandResultSchemaCollection results = new CommandResultSchemaCollection();
+            ParameterSchemaCollection parameters = GetCommandParameters(command);
+
+            SqlConnection connection = new SqlConnection(command.ConnectionString);
+            SqlCommand command1 = new SqlCommand(QuoteIdentifier(command.Owner) + "." + QuoteIdentifier(command.Name), connection);
+            command1.CommandType = CommandType.StoredProcedure;
+            foreach (ParameterSchema parameter in parameters)
+                command1.Parameters.AddWithValue(parameter.Name, DBNull.Value);
+
+            SqlDataReader reader = null;
+            try
+            {
+                connection.Open();
+                reader = command1.ExecuteReader(CommandBehavior.SchemaOnly | CommandBehavior.CloseConnection);
+                do
+                {
+                    DataTable schemaTable = reader.GetSchemaTable();
+                    if (schemaTable == null)
+                        continue;
+
+                    CommandResultColumnSchemaCollection columns = new CommandResultColumnSchemaCollection();
+                    foreach (DataRow row in schemaTable.Rows)
+                    {
+                        columns.Add(new CommandResultColumnSchema(command,
+                                            (string)row["ColumnName"],
+                                            GetDbTypeFromSystemType((Type)row["DataType"]),
+                                            (string)row["DataTypeName"],
+                                            (int)row["ColumnSize"],
+                                            Convert.ToByte(row["NumericPrecision"]),
+                                            Convert.ToInt32(row["NumericScale"]),
+                                            (bool)row["AllowDBNull"]));
+                    }
+                    results.Add(new CommandResultSchema(command, String.Format("{0}Result{1}", command.Name, results.Count + 1), columns));
+                } while (reader.NextResult());
+            }
+            catch
+            {
+                throw;
+            }
+            finally
+            {
+                if (reader != null)
+                    reader.Close();
+            }
+            return results;
+        }
+
+        /// <summary>
+        /// This method returns the extended properties of the provided schema object
+        /// </summary>
+        /// <param name="schemaObject">The database, table, view, command, constraint or column</param>
+        /// <returns>The extended properties collection of the provided object. <see cref="ExtendedPropertyCollection "/></returns>
+        public override ExtendedPropertyCollection GetExtendedProperties(SchemaBase schemaObject)
+        {
+            ExtendedPropertyCollection properties = new ExtendedPropertyCollection();
+
+            // The database's own properties have class 0; an object's have its id and minor id 0,
+            // and a column's its table's id and the column id.
+            string sqlCommand;
+            string objectName = schemaObject.Name;
+            string columnName = null;
+            if (schemaObject is DatabaseSchema)
+            {
+                sqlCommand = @"select name, value from sys.extended_properties where class = 0";
+            }
+            else if (schemaObject is ColumnSchema || schemaObject is ViewColumnSchema)
+            {
+                sqlCommand =
+                    @"select name, value from sys.extended_properties
+            where major_id = OBJECT_ID(@objectName)
+            and minor_id = COLUMNPROPERTY(OBJECT_ID(@objectName), @columnName, 'ColumnId')";
+                columnName = schemaObject.Name;
+                objectName = schemaObject is ColumnSchema ? ((ColumnSchema)schemaObject).Table.Name : ((ViewColumnSchema)schemaObject).View.Name;
+            }
+            else
+            {
+                sqlCommand =
+                    @"select name, value from sys.extended_properties
+            where major_id = OBJECT_ID(@objectName)
+            and minor_id = 0";
+            }
+
+            SqlConnection connection = new SqlConnection(schemaObject.ConnectionString);
+            SqlCommand command = new SqlCommand(sqlCommand, connection);
+            AddTextParameter(command, "@objectName", objectName);
+            if (columnName != null)
+                AddTextParameter(command, "@columnName", columnName);
+
+            SqlDataReader reader = null;
+            try
+            {
+                connection.Open();
+                reader = command.ExecuteReader(CommandBehavior.CloseConnection);
+                while (reader.Read())
+                {
+                    object value = reader["value"];
+                    properties.Add(new ExtendedProperty((string)reader["name"], value, GetDbTypeFromSystemType(value.GetType())));
+                }
+            }
+            catch
+            {
+                throw;
+            }
+            finally
+            {
+                if (reader != null)
+                    reader.Close();
+            }
+            return properties;
+        }
+
         private Hashtable _SqlTypes
         {
             get
@@ -947,7 +1130,7 @@ namespace SmartCodeGen.ImplementedProviders
                     // identity marker. Keys such as this one and the "(max)" forms are therefore
                     // only reached by callers that pass such names in directly.
                     sqlTypes.Add("int identity", DbType.Int32);
-                    sqlTypes.Add("image", DbType.Byte);
+                    sqlTypes.Add("image", DbType.Binary);
                     sqlTypes.Add("money", DbType.Currency);
                     sqlTypes.Add("nvarchar", DbType.String);
                     sqlTypes.Add("nvarchar(max)", DbType.String);
@@ -962,7 +1145,7 @@ namespace SmartCodeGen.ImplementedProviders
                     sqlTypes.Add("sql_variant", DbType.Object);
                     sqlTypes.Add("text", DbType.String);
                     sqlTypes.Add("timestamp", DbType.Time);
-                    sqlTypes.Add("tinyint", DbType.Binary);
+                    sqlTypes.Add("tinyint", DbType.Byte);
                     sqlTypes.Add("uniqueidentifier", DbType.Guid);
                     sqlTypes.Add("varchar", DbType.AnsiString);
                     sqlTypes.Add("varchar(max)", DbType.String);
@@ -1078,9 +1261,7 @@ namespace SmartCodeGen.ImplementedProviders
         /// </summary>
         public override string Name
         {
-            // The value returned here differs from GetName(). Callers that identify providers by
-            // Name see this exact string.
-            get { return "OracleNativeDBSchemaProvider"; }
+            get { return "MSSql2005DBSchemaProvider"; }
         }
     }
 }
