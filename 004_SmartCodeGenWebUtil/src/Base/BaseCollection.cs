@@ -189,45 +189,41 @@ namespace SmartCodeGen.WebUtil.Base
 			}
 		}
 
-		/// <summary>
-		/// These IList members use the field directly and throw if nothing has yet gone through
-		/// Table, for example on a new collection.
-		/// </summary>
 		public int Add(Object value)
 		{
-			return _table.Add(value);
+			return Table.Add(value);
 		}
 
 		public bool Contains(Object value)
 		{
-			return _table.Contains(value);
+			return Table.Contains(value);
 		}
 
 		public int IndexOf(Object value)
 		{
-			return _table.IndexOf(value);
+			return Table.IndexOf(value);
 		}
 
 		public void Insert(int index, Object value)
 		{
-			_table.Insert(index, value);
+			Table.Insert(index, value);
 		}
 
 		public void Remove(Object value)
 		{
-			_table.Remove(value);
+			Table.Remove(value);
 		}
 
 		public void RemoveAt(int index)
 		{
-			_table.RemoveAt(index);
+			Table.RemoveAt(index);
 		}
 
 		public bool IsFixedSize
 		{
 			get
 			{
-				return _table.IsFixedSize;
+				return Table.IsFixedSize;
 			}
 		}
 
@@ -235,24 +231,21 @@ namespace SmartCodeGen.WebUtil.Base
 		{
 			get
 			{
-				return _table.IsReadOnly;
+				return Table.IsReadOnly;
 			}
 		}
 
 
 
-		/// <summary>
-		/// Also bypasses the lazy Table, so indexing a fresh collection throws.
-		/// </summary>
 		public virtual object this[int index]
 		{
             get
             {
-                return _table[index];
+                return Table[index];
             }
             set
             {
-                _table[index] = value;
+                Table[index] = value;
             }
 		}
 

@@ -245,6 +245,21 @@ namespace SmartCodeGen.WebUtil.Base
             }
         }
 
+        private System.Collections.Generic.Dictionary<string, object> scPropertyBag = null;
+        /// <summary>
+        /// Values that the property editors share with the page, created on first use.
+        /// </summary>
+        public System.Collections.Generic.Dictionary<string, object> ScPropertyBag
+        {
+            get
+            {
+                if (scPropertyBag == null)
+                    scPropertyBag = new System.Collections.Generic.Dictionary<string, object>();
+
+                return scPropertyBag;
+            }
+        }
+
         public ScPageBase()
         {
             Init += new EventHandler(Page_Init);

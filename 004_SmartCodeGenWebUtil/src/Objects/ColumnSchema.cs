@@ -25,6 +25,7 @@ namespace SmartCodeGen.WebUtil.Objects
 		/// Unlike the other strings this starts as null, not empty.
 		/// </summary>
 		private string _ColumnAliasName;
+		private string _DataTypeName = string.Empty;
 		#endregion
 
 		#region Constructors
@@ -90,6 +91,15 @@ namespace SmartCodeGen.WebUtil.Objects
 		public string CSDefaultByType
 		{
 			get{return DatabaseSchemaHelper.GetCSDefaultByType(this);}
+		}
+
+		/// <summary>
+		/// The column's SQL type name, such as "nvarchar", which NativeType gives.
+		/// </summary>
+		public string DataTypeName
+		{
+			get{return _DataTypeName;}
+			set{_DataTypeName=value;}
 		}
 
 		public string ColumnAliasName

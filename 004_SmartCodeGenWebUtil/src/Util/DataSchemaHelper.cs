@@ -47,8 +47,7 @@ namespace SmartCodeGen.WebUtil.Util
 
 		public string GetNativeType(ColumnSchema cschema)
 		{
-			return "return NativeType Here";
-	
+			return cschema.DataTypeName;
 		}
 		#endregion
 
@@ -102,6 +101,7 @@ namespace SmartCodeGen.WebUtil.Util
 				cschema = new ColumnSchema();
 				cschema.ColumnName = dr["ColumnName"].ToString();
 				cschema.DataType = dr["DataType"] as System.Type;
+				cschema.DataTypeName = dr["DataTypeName"].ToString();
 				// These direct casts throw if the provider returns DBNull for a column.
 				cschema.ColumnSize = (int)dr["ColumnSize"];
 				cschema.IsAutoIncrement = (bool)dr["IsAutoIncrement"];
