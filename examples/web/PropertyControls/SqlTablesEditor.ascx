@@ -1,0 +1,2 @@
+<%@ Control Language="C#" Inherits="SmartCodeGen.Examples.Web.SqlTablesEditor" %>
+<br />
