@@ -23,7 +23,8 @@ namespace SmartCodeGen.Tests
 
             string bin = AppDomain.CurrentDomain.BaseDirectory;
             standIn = Start("mono", "\"" + Path.Combine(bin, "SqlServerStandIn.exe") + "\" --port 14330 --database Northwind --script \"" + Path.Combine(bin, "sample.sql") + "\"");
-            if (!standIn.StandardOutput.ReadLine().Contains("listening")) throw new InvalidOperationException("The stand-in did not start.");
+            string line = standIn.StandardOutput.ReadLine();
+            if (line == null || !line.Contains("listening")) throw new InvalidOperationException("The stand-in did not start on port 14330: " + standIn.StandardError.ReadToEnd());
 
             using (Process site = Start("bash", "\"" + script + "\" start 18080 19000"))
             {
