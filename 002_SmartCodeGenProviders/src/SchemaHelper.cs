@@ -183,7 +183,7 @@ namespace SmartCodeGen.Providers
 				case System.Data.SqlDbType.Text:
 					return typeof(System.String);
 				case System.Data.SqlDbType.Timestamp:
-					return typeof(System.DateTime);
+					return typeof(System.Byte[]);
 				case System.Data.SqlDbType.TinyInt:
 					return typeof(System.Byte);
 				case System.Data.SqlDbType.VarBinary:

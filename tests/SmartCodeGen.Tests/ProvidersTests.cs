@@ -33,6 +33,7 @@ namespace SmartCodeGen.Tests
             Assert.Equal(typeof(object), SchemaHelper.GetSystemType(DbType.Xml));
             Assert.Equal(typeof(byte), SchemaHelper.GetSystemType(SqlDbType.TinyInt));
             Assert.Equal(typeof(decimal), SchemaHelper.GetSystemType(SqlDbType.Money));
+            Assert.Equal(typeof(byte[]), SchemaHelper.GetSystemType(SqlDbType.Timestamp));
             Assert.Equal(typeof(object), SchemaHelper.GetSystemType(SqlDbType.Xml));
 
             Assert.Equal("DateTime.Now", SchemaHelper.GetCSDefaultByType(Column(DbType.DateTime, "datetime")));
