@@ -1,4 +1,5 @@
 using System;
+using System.Data.SqlClient;
 using System.IO;
 using SmartCodeGen.WebUtil.Objects;
 using SmartCodeGen.WebUtil.PropTypes;
@@ -93,6 +94,14 @@ namespace SmartCodeGen.Tests
             Assert.Equal("DateTime.Now", columns[8].CSDefaultByType);
             Assert.Equal("Products", columns[0].TableSchema.ClassName);
             Assert.Equal("ProductsBase", products.AbstractClassName);
+
+            // A failed fill gives its connection back, so a pool of one still serves the next.
+            string pooled = StandIn.ConnectionString + ";Max Pool Size=1;Connect Timeout=5";
+            TableSchema missing = new TableSchema();
+            missing.TableName = "NoSuchTable";
+            Assert.ThrowsAny<SqlException>(() => helper.FillSqlTableSchema(missing, pooled));
+            helper.FillSqlTableSchema(products, pooled);
+            Assert.Equal(9, products.ColumnSchemas.Count);
         }
 
         [Fact]

@@ -89,36 +89,42 @@ namespace SmartCodeGen.WebUtil.Util
 			// The query runs only to read column metadata; no rows are consumed.
 			SqlCommand scmd = new SqlCommand(string.Format("SELECT * FROM [{0}]",tableName),scn);
 			
-			scn.Open();
-
-			SqlDataReader sdr = scmd.ExecuteReader();
-			DataTable dtSchema = sdr.GetSchemaTable();
-
-			ColumnSchema cschema;
-			foreach(DataRow dr in dtSchema.Rows)
+			SqlDataReader sdr = null;
+			try
 			{
-				
-				cschema = new ColumnSchema();
-				cschema.ColumnName = dr["ColumnName"].ToString();
-				cschema.DataType = dr["DataType"] as System.Type;
-				cschema.DataTypeName = dr["DataTypeName"].ToString();
-				// These direct casts throw if the provider returns DBNull for a column.
-				cschema.ColumnSize = (int)dr["ColumnSize"];
-				cschema.IsAutoIncrement = (bool)dr["IsAutoIncrement"];
-				cschema.AllowDBNull = (bool)dr["AllowDBNull"];
-				cschema.IsReadOnly = (bool)dr["IsReadOnly"];
-				cschema.IsUnique = (bool)dr["IsUnique"];
-				// IsKey can be DBNull, so a non-bool value counts as false.
-				cschema.IsKey = dr["IsKey"] is bool && (bool)dr["IsKey"];
-				cschema.IsReadOnly = (bool)dr["IsReadOnly"];
-				cschema.TableSchema =  tSchema;
-				tSchema.ColumnSchemas.Add(cschema);
-			}
-			
+				scn.Open();
 
-			// If any step above throws, the reader and connection are left open.
-			sdr.Close();
-			scn.Close();
+				sdr = scmd.ExecuteReader();
+				DataTable dtSchema = sdr.GetSchemaTable();
+
+				ColumnSchema cschema;
+				foreach(DataRow dr in dtSchema.Rows)
+				{
+				
+					cschema = new ColumnSchema();
+					cschema.ColumnName = dr["ColumnName"].ToString();
+					cschema.DataType = dr["DataType"] as System.Type;
+					cschema.DataTypeName = dr["DataTypeName"].ToString();
+					// These direct casts throw if the provider returns DBNull for a column.
+					cschema.ColumnSize = (int)dr["ColumnSize"];
+					cschema.IsAutoIncrement = (bool)dr["IsAutoIncrement"];
+					cschema.AllowDBNull = (bool)dr["AllowDBNull"];
+					cschema.IsReadOnly = (bool)dr["IsReadOnly"];
+					cschema.IsUnique = (bool)dr["IsUnique"];
+					// IsKey can be DBNull, so a non-bool value counts as false.
+					cschema.IsKey = dr["IsKey"] is bool && (bool)dr["IsKey"];
+					cschema.IsReadOnly = (bool)dr["IsReadOnly"];
+					cschema.TableSchema =  tSchema;
+					tSchema.ColumnSchemas.Add(cschema);
+				}
+			}
+			finally
+			{
+				// The reader and connection are closed even when a step above throws.
+				if (sdr != null)
+					sdr.Close();
+				scn.Close();
+			}
 		}
 
 		#endregion

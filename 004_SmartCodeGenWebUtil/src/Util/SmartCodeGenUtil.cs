@@ -165,9 +165,15 @@ namespace SmartCodeGen.WebUtil.Util
 			System.IO.File.Delete(path);
 
 			FileStream fs = new FileStream(path, FileMode.OpenOrCreate, FileAccess.Write);
-			XmlSerializer s = new XmlSerializer(objectToSerialize.GetType());
-			s.Serialize(fs, objectToSerialize);
-			fs.Close();
+			try
+			{
+				XmlSerializer s = new XmlSerializer(objectToSerialize.GetType());
+				s.Serialize(fs, objectToSerialize);
+			}
+			finally
+			{
+				fs.Close();
+			}
 		}
 
         public void Dispose()
