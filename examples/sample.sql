@@ -21,6 +21,17 @@ CREATE TABLE dbo.Products (
     CONSTRAINT FK_Products_Categories FOREIGN KEY (CategoryId) REFERENCES dbo.Categories (CategoryId)
 )
 GO
+CREATE TABLE dbo.Suppliers (
+    SupplierCode nchar(5) NOT NULL,
+    CompanyName nvarchar(40) NOT NULL,
+    Logo image NULL,
+    TaxId binary(4) NULL,
+    UpdatedOn smalldatetime NULL,
+    RowVersion timestamp,
+    CONSTRAINT PK_Suppliers PRIMARY KEY (SupplierCode)
+)
+GO
+INSERT INTO dbo.Suppliers (SupplierCode, CompanyName, UpdatedOn) VALUES (N'EXOTL', N'Exotic Liquids', '2024-05-01 08:15:00');
 INSERT INTO dbo.Categories (CategoryName, Description) VALUES (N'Beverages', N'Soft drinks, coffees, teas');
 INSERT INTO dbo.Categories (CategoryName, Description) VALUES (N'Condiments', NULL);
 INSERT INTO dbo.Products (ProductName, CategoryId, UnitPrice, UnitsInStock, ReorderLevel, Discontinued, Code, AddedOn)

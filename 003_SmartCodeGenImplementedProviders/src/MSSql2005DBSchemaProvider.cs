@@ -165,7 +165,8 @@ namespace SmartCodeGen.ImplementedProviders
             {
                 connection.Open();
                 // CloseConnection ties the connection's lifetime to the reader, so closing the
-                // reader in the finally block also releases the connection.
+                // reader in the finally block also releases the connection; the connection is
+                // closed there as well when ExecuteReader throws and no reader was made.
                 reader = command.ExecuteReader(CommandBehavior.CloseConnection);
                 while (reader.Read())
                 {
@@ -183,6 +184,7 @@ namespace SmartCodeGen.ImplementedProviders
             {
                 if (reader != null)
                     reader.Close();
+                connection.Close();
             }
             return tables;
         }
@@ -244,6 +246,7 @@ namespace SmartCodeGen.ImplementedProviders
             {
                 if (reader != null)
                     reader.Close();
+                connection.Close();
             }
 
             ArrayList al = null;
@@ -287,6 +290,7 @@ namespace SmartCodeGen.ImplementedProviders
                 {
                     if (reader2 != null)
                         reader2.Close();
+                    conn2.Close();
                 }
                 string[] columns = (string[])al.ToArray(typeof(string));
                 // The fifth argument is always false here.
@@ -347,6 +351,7 @@ namespace SmartCodeGen.ImplementedProviders
             {
                 if (reader != null)
                     reader.Close();
+                connection.Close();
             }
             return columns;
         }
@@ -404,6 +409,7 @@ namespace SmartCodeGen.ImplementedProviders
             {
                 if (reader != null)
                     reader.Close();
+                connection.Close();
             }
 
             foreach (TableKeyInfo key2 in tableKeyColumns)
@@ -446,6 +452,7 @@ namespace SmartCodeGen.ImplementedProviders
                 {
                     if (reader2 != null)
                         reader2.Close();
+                    conn2.Close();
                 }
                 string[] sourceColumns = (string[])al.ToArray(typeof(string));
 
@@ -490,6 +497,7 @@ namespace SmartCodeGen.ImplementedProviders
                 {
                     if (reader3 != null)
                         reader3.Close();
+                    conn3.Close();
                 }
                 // The array is sized from the rows read above. A foreign key whose unique
                 // constraint could not be resolved yields an empty array.
@@ -565,6 +573,7 @@ namespace SmartCodeGen.ImplementedProviders
             {
                 if (reader != null)
                     reader.Close();
+                connection.Close();
             }
 
             // A table has at most one primary key, so the loop runs zero or one time. When it runs
@@ -609,6 +618,7 @@ namespace SmartCodeGen.ImplementedProviders
                 {
                     if (reader2 != null)
                         reader2.Close();
+                    conn2.Close();
                 }
                 string[] keyColumns = (string[])al.ToArray(typeof(string));
                 primaryKey = new PrimaryKeySchema(table, key1.ConstraintName, keyColumns);
@@ -624,9 +634,9 @@ namespace SmartCodeGen.ImplementedProviders
         /// <returns>A data table. <see cref="DataTable "/></returns>
         public override DataTable GetTableData(TableSchema table)
         {
-            // The name is quoted rather than passed as a parameter, because T-SQL cannot take an
-            // object name as a parameter.
-            string sqlCommand = string.Format("SELECT * FROM {0}", QuoteIdentifier(table.Name));
+            // The owner and name are quoted rather than passed as parameters, because T-SQL cannot
+            // take an object name as a parameter.
+            string sqlCommand = string.Format("SELECT * FROM {0}.{1}", QuoteIdentifier(table.Owner), QuoteIdentifier(table.Name));
 
             using (SqlConnection conn = new SqlConnection(table.ConnectionString))
             {
@@ -664,16 +674,14 @@ namespace SmartCodeGen.ImplementedProviders
             ViewSchemaCollection views = new ViewSchemaCollection();
             ViewSchema view;
 
-            // The filter on the first character of VIEW_DEFINITION keeps only the views whose
-            // stored text does not begin with "C". VIEW_DEFINITION is null when the text exceeds
-            // its length limit or the view is encrypted. Such views fail the comparison and are
-            // dropped as well.
+            // Every view of the catalog is listed, whatever its stored text begins with, and also
+            // when VIEW_DEFINITION is null because the text exceeds its length limit or the view is
+            // encrypted.
             string sqlCommand =
 @"Select TABLE_NAME, TABLE_SCHEMA OWNER, REFDATE CREATE_TIME 
             FROM INFORMATION_SCHEMA.VIEWS , sysobjects
             where Table_Name = sysobjects.[name] 
             and TABLE_CATALOG = @catalog   
-            and substring(VIEW_DEFINITION, 1, 1)!= 'C'
             ORDER BY 1";
 
             SqlConnection connection = new SqlConnection(database.ConnectionString);
@@ -699,6 +707,7 @@ namespace SmartCodeGen.ImplementedProviders
             {
                 if (reader != null)
                     reader.Close();
+                connection.Close();
             }
             return views;
         }
@@ -730,9 +739,9 @@ namespace SmartCodeGen.ImplementedProviders
                 reader = command.ExecuteReader(CommandBehavior.CloseConnection);
                 while (reader.Read())
                 {
-                    // If several rows match, the last one wins. If no row matches, the method
-                    // returns an empty string.
-                    text = reader.GetString(0);
+                    // If several rows match, the last one wins. If no row matches, or the view is
+                    // encrypted and VIEW_DEFINITION is null, the method returns an empty string.
+                    text = reader.IsDBNull(0) ? string.Empty : reader.GetString(0);
                 }
             }
             catch
@@ -743,6 +752,7 @@ namespace SmartCodeGen.ImplementedProviders
             {
                 if (reader != null)
                     reader.Close();
+                connection.Close();
             }
             return text;
         }
@@ -796,6 +806,7 @@ namespace SmartCodeGen.ImplementedProviders
             {
                 if (reader != null)
                     reader.Close();
+                connection.Close();
             }
             return columns;
         }
@@ -807,7 +818,7 @@ namespace SmartCodeGen.ImplementedProviders
         /// <returns>A data table. <see cref="DataTable "/></returns>
         public override DataTable GetViewData(ViewSchema view)
         {
-            string sqlCommand = string.Format("SELECT * FROM {0}", QuoteIdentifier(view.Name));
+            string sqlCommand = string.Format("SELECT * FROM {0}.{1}", QuoteIdentifier(view.Owner), QuoteIdentifier(view.Name));
 
             DataSet DS = null;
             using (SqlConnection conn = new SqlConnection(view.ConnectionString))
@@ -873,6 +884,7 @@ namespace SmartCodeGen.ImplementedProviders
             {
                 if (reader != null)
                     reader.Close();
+                connection.Close();
             }
             return commands;
         }
@@ -907,9 +919,9 @@ namespace SmartCodeGen.ImplementedProviders
                 reader = command1.ExecuteReader(CommandBehavior.CloseConnection);
                 while (reader.Read())
                 {
-                    // GetString throws on DBNull. ROUTINE_DEFINITION is null for encrypted
-                    // routines.
-                    text = reader.GetString(0) ; 
+                    // ROUTINE_DEFINITION is null for encrypted routines, which then give an empty
+                    // string.
+                    text = reader.IsDBNull(0) ? string.Empty : reader.GetString(0) ; 
                 }
             }
             catch
@@ -920,6 +932,7 @@ namespace SmartCodeGen.ImplementedProviders
             {
                 if (reader != null)
                     reader.Close();
+                connection.Close();
             }
             return text;
         }
@@ -981,6 +994,7 @@ namespace SmartCodeGen.ImplementedProviders
             {
                 if (reader != null)
                     reader.Close();
+                connection.Close();
             }
             return parameters;
         }
@@ -1039,6 +1053,7 @@ namespace SmartCodeGen.ImplementedProviders
             {
                 if (reader != null)
                     reader.Close();
+                connection.Close();
             }
             return results;
         }
@@ -1103,6 +1118,7 @@ namespace SmartCodeGen.ImplementedProviders
             {
                 if (reader != null)
                     reader.Close();
+                connection.Close();
             }
             return properties;
         }
@@ -1138,19 +1154,19 @@ namespace SmartCodeGen.ImplementedProviders
                     sqlTypes.Add("ntext", DbType.String);
                     sqlTypes.Add("nchar", DbType.StringFixedLength);
                     sqlTypes.Add("real", DbType.Single);
-                    sqlTypes.Add("smalldatetime", DbType.Time);
+                    sqlTypes.Add("smalldatetime", DbType.DateTime);
                     sqlTypes.Add("smallint", DbType.Int16);
                     sqlTypes.Add("sysname", DbType.String);
                     sqlTypes.Add("smallmoney", DbType.Currency);
                     sqlTypes.Add("sql_variant", DbType.Object);
                     sqlTypes.Add("text", DbType.String);
-                    sqlTypes.Add("timestamp", DbType.Time);
+                    sqlTypes.Add("timestamp", DbType.Binary);
                     sqlTypes.Add("tinyint", DbType.Byte);
                     sqlTypes.Add("uniqueidentifier", DbType.Guid);
                     sqlTypes.Add("varchar", DbType.AnsiString);
                     sqlTypes.Add("varchar(max)", DbType.String);
                     sqlTypes.Add("varbinary", DbType.Binary);
-                    sqlTypes.Add("varbinary(max)", DbType.Byte);
+                    sqlTypes.Add("varbinary(max)", DbType.Binary);
                     sqlTypes.Add("xml", DbType.Xml);
                 }
 
@@ -1185,11 +1201,12 @@ namespace SmartCodeGen.ImplementedProviders
                                 false);
 
             string nativeType = reader["DATA_TYPE"].ToString();
-            if (nativeType == "varchar" || nativeType == "char" || nativeType == "nvarchar" || nativeType == "varbinary")
+            if (nativeType == "varchar" || nativeType == "char" || nativeType == "nvarchar" || nativeType == "nchar"
+                || nativeType == "varbinary" || nativeType == "binary")
             {
                 // CHARACTER_MAXIMUM_LENGTH holds a character count, so for nvarchar it is half the
                 // byte length. A max-length column reports -1, which is stored here unchanged. The
-                // cast to int assumes the value is never DBNull for the four types listed.
+                // cast to int assumes the value is never DBNull for the six types listed.
                 info.Size = (int)(reader["CHARACTER_MAXIMUM_LENGTH"]);
             }
             if (nativeType == "bigint" || nativeType == "decimal" || nativeType == "int" || nativeType == "money" 
@@ -1241,9 +1258,7 @@ namespace SmartCodeGen.ImplementedProviders
         private static string QuoteIdentifier(string name)
         {
             // Each closing bracket is doubled, so a name such as a]b becomes [a]]b], and a name
-            // containing brackets or spaces still reads as one identifier. Only the object name is
-            // quoted, with no schema, so the server resolves it through the caller's default
-            // schema.
+            // containing brackets or spaces still reads as one identifier.
             return "[" + (name ?? string.Empty).Replace("]", "]]") + "]";
         }
 

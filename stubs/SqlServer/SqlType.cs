@@ -67,6 +67,8 @@ namespace SmartCodeGen.Stubs.SqlServer
                 case "binary":
                 case "varbinary":
                     return new SqlType(n, first < 0 ? 1 : first, 0, 0);
+                case "timestamp":
+                    return new SqlType(n, 8, 0, 0);
                 default:
                     return new SqlType(n, -1, 0, 0);
             }
@@ -211,6 +213,7 @@ namespace SmartCodeGen.Stubs.SqlServer
                 case "real": w.Write((byte)0x6D); w.Write((byte)FixedLength); break;
                 case "money": w.Write((byte)0x6E); w.Write((byte)8); break;
                 case "datetime": w.Write((byte)0x6F); w.Write((byte)8); break;
+                case "smalldatetime": w.Write((byte)0x6F); w.Write((byte)4); break;
                 case "decimal":
                 case "numeric":
                     w.Write((byte)(name == "decimal" ? 0x6A : 0x6C)); w.Write((byte)DecimalLength); w.Write(precision); w.Write((byte)scale); break;
@@ -219,7 +222,8 @@ namespace SmartCodeGen.Stubs.SqlServer
                 case "nchar":
                 case "nvarchar": w.Write((byte)(name == "nchar" ? 0xEF : 0xE7)); w.Write((ushort)(length * 2)); w.Write(Collation); break;
                 case "binary":
-                case "varbinary": w.Write((byte)(name == "binary" ? 0xAD : 0xA5)); w.Write((ushort)length); break;
+                case "timestamp":
+                case "varbinary": w.Write((byte)(name == "varbinary" ? 0xA5 : 0xAD)); w.Write((ushort)length); break;
                 case "text":
                 case "ntext":
                 case "image":
@@ -268,6 +272,13 @@ namespace SmartCodeGen.Stubs.SqlServer
                     }
                     else WriteDateTime(w, ToDateTime(value));
                     return;
+                case "smalldatetime":
+                    if (isNull) { w.Write((byte)0); return; }
+                    DateTime time = ToDateTime(value);
+                    w.Write((byte)4);
+                    w.Write((ushort)(time.Date - new DateTime(1900, 1, 1)).TotalDays);
+                    w.Write((ushort)Math.Round(time.TimeOfDay.TotalMinutes));
+                    return;
                 case "decimal":
                 case "numeric":
                     if (isNull) { w.Write((byte)0); return; }
@@ -278,6 +289,7 @@ namespace SmartCodeGen.Stubs.SqlServer
                 case "nchar":
                 case "nvarchar":
                 case "binary":
+                case "timestamp":
                 case "varbinary":
                     if (isNull) { w.Write((ushort)0xFFFF); return; }
                     byte[] bytes = ToBytes(value);
@@ -294,7 +306,7 @@ namespace SmartCodeGen.Stubs.SqlServer
 
         private byte[] ToBytes(object value)
         {
-            if (name.EndsWith("binary") || name == "image") return value as byte[] ?? Encoding.UTF8.GetBytes(value.ToString());
+            if (name.EndsWith("binary") || name == "image" || name == "timestamp") return value as byte[] ?? Encoding.UTF8.GetBytes(value.ToString());
             string text = Convert.ToString(value, CultureInfo.InvariantCulture);
             return name.StartsWith("n") ? Encoding.Unicode.GetBytes(text) : AnsiEncoding.GetBytes(text);
         }

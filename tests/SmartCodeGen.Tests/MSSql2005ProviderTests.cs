@@ -39,7 +39,7 @@ namespace SmartCodeGen.Tests
         {
             TableSchemaCollection tables = DBSchema.GetTables(Database());
 
-            Assert.Equal(2, tables.Count);
+            Assert.Equal(3, tables.Count);
             Assert.Equal("Categories", tables[0].Name);
             Assert.Equal("dbo", tables[1].Owner);
             Assert.True(tables[1].DateCreated > DateTime.Now.AddDays(-1));
@@ -63,6 +63,14 @@ namespace SmartCodeGen.Tests
             Assert.Equal(typeof(byte), columns["ReorderLevel"].SystemType);
             Assert.Equal(DbType.AnsiString, columns["Code"].DataType);
             Assert.Equal(DbType.DateTime, columns["AddedOn"].DataType);
+
+            columns = Table("Suppliers").Columns;
+            Assert.Equal(DbType.StringFixedLength, columns["SupplierCode"].DataType);
+            Assert.Equal(5, columns["SupplierCode"].Size);
+            Assert.Equal(4, columns["TaxId"].Size);
+            Assert.Equal(DbType.Binary, columns["Logo"].DataType);
+            Assert.Equal(DbType.DateTime, columns["UpdatedOn"].DataType);
+            Assert.Equal(DbType.Binary, columns["RowVersion"].DataType);
         }
 
         [Fact]
@@ -114,19 +122,20 @@ namespace SmartCodeGen.Tests
         }
 
         [Fact]
-        public void ViewsSkipThoseWhoseTextStartsWithC()
+        public void ViewsAreListedWhateverTheirTextStartsWith()
         {
             ViewSchemaCollection views = DBSchema.GetViews(Database());
 
-            Assert.Single(views);
-            Assert.Equal("CurrentProducts", views[0].Name);
-            Assert.Equal("dbo", views[0].Owner);
+            Assert.Equal(2, views.Count);
+            Assert.Equal("CategoryNames", views[0].Name);
+            Assert.Equal("CurrentProducts", views[1].Name);
+            Assert.Equal("dbo", views[1].Owner);
         }
 
         [Fact]
         public void ViewColumnsTextAndData()
         {
-            ViewSchema view = DBSchema.GetViews(Database())[0];
+            ViewSchema view = DBSchema.GetViews(Database())[1];
 
             ViewColumnSchemaCollection columns = DBSchema.GetViewColumns(view);
             Assert.Equal(3, columns.Count);
