@@ -147,13 +147,14 @@ namespace SmartCodeGen.ImplementedProviders
             TableSchemaCollection tables = new TableSchemaCollection();
             TableSchema table;
 
-            // The join to sysobjects matches on the object name only. sysobjects supplies REFDATE,
-            // which becomes the create time. Objects in different schemas that share a name can
-            // therefore produce duplicate rows.
+            // The join to sysobjects matches on the object name and its schema. sysobjects supplies
+            // REFDATE, which becomes the create time. Tables in different schemas that share a name
+            // each give one row.
             string sqlCommand =
 @"Select TABLE_NAME, TABLE_SCHEMA OWNER, REFDATE CREATE_TIME  
             FROM INFORMATION_SCHEMA.TABLES , sysobjects
             where Table_Name = sysobjects.[name] 
+            and sysobjects.uid = SCHEMA_ID(TABLE_SCHEMA)
             and TABLE_CATALOG = @catalog AND TABLE_TYPE = 'BASE TABLE' ORDER BY 1";
 
             SqlConnection connection = new SqlConnection(database.ConnectionString);
@@ -681,6 +682,7 @@ namespace SmartCodeGen.ImplementedProviders
 @"Select TABLE_NAME, TABLE_SCHEMA OWNER, REFDATE CREATE_TIME 
             FROM INFORMATION_SCHEMA.VIEWS , sysobjects
             where Table_Name = sysobjects.[name] 
+            and sysobjects.uid = SCHEMA_ID(TABLE_SCHEMA)
             and TABLE_CATALOG = @catalog   
             ORDER BY 1";
 

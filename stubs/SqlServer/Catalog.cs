@@ -24,7 +24,7 @@ namespace SmartCodeGen.Stubs.SqlServer
             "INFORMATION_SCHEMA.VIEWS(TABLE_CATALOG " + Text + ", TABLE_SCHEMA " + Text + ", TABLE_NAME " + Text + ", VIEW_DEFINITION nvarchar(4000) COLLATE NOCASE, CHECK_OPTION varchar(7), IS_UPDATABLE varchar(2))",
             "INFORMATION_SCHEMA.ROUTINES(ROUTINE_CATALOG " + Text + ", ROUTINE_SCHEMA " + Text + ", ROUTINE_NAME " + Text + ", ROUTINE_TYPE nvarchar(20), ROUTINE_DEFINITION nvarchar(4000), CREATED datetime, LAST_ALTERED datetime)",
             "INFORMATION_SCHEMA.PARAMETERS(SPECIFIC_CATALOG " + Text + ", SPECIFIC_SCHEMA " + Text + ", SPECIFIC_NAME " + Text + ", ORDINAL_POSITION int, PARAMETER_MODE nvarchar(10) COLLATE NOCASE, IS_RESULT nvarchar(10), PARAMETER_NAME " + Text + ", DATA_TYPE " + Text + ", CHARACTER_MAXIMUM_LENGTH int, NUMERIC_PRECISION tinyint, NUMERIC_SCALE int)",
-            "sys.sysobjects(name " + Text + ", id int, xtype char(2), crdate datetime, refdate datetime)",
+            "sys.sysobjects(name " + Text + ", id int, xtype char(2), uid smallint, crdate datetime, refdate datetime)",
             "sys.extended_properties(class tinyint, class_desc nvarchar(60), major_id int, minor_id int, name " + Text + ", value nvarchar(4000))"
         };
         #endregion
@@ -41,6 +41,8 @@ namespace SmartCodeGen.Stubs.SqlServer
         private Dictionary<string, string> viewTexts = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
         private Dictionary<string, StoredProcedure> procedures = new Dictionary<string, StoredProcedure>(StringComparer.OrdinalIgnoreCase);
         private Dictionary<string, bool> columnNullable = new Dictionary<string, bool>(StringComparer.OrdinalIgnoreCase);
+        /// <summary>dbo, kept in SQLite's main database, then each schema that CREATE SCHEMA attached.</summary>
+        private List<string> schemas = new List<string>(new string[] { "dbo" });
         #endregion
 
         #region Properties
@@ -81,6 +83,14 @@ namespace SmartCodeGen.Stubs.SqlServer
             return DBNull.Value;
         }
 
+        /// <summary>SCHEMA_ID: 1 for dbo, 5 on for the schemas created after it, or null.</summary>
+        public object SchemaId(string name)
+        {
+            int index = schemas.FindIndex(delegate(string schema) { return schema.Equals(name, StringComparison.OrdinalIgnoreCase); });
+            if (index < 0) return DBNull.Value;
+            return index == 0 ? 1 : 4 + index;
+        }
+
         /// <summary>Null when the table has no such column.</summary>
         public bool? IsNullable(string table, string column)
         {
@@ -89,11 +99,31 @@ namespace SmartCodeGen.Stubs.SqlServer
             return null;
         }
 
+        /// <summary>
+        /// How the lookups know an object: its name in dbo, schema.name elsewhere.
+        /// </summary>
+        public static string QualifiedName(string schema, string name)
+        {
+            return schema == "dbo" ? name : schema + "." + name;
+        }
+
         private int Id(string name, DateTime now)
         {
             if (!objectIds.ContainsKey(name)) objectIds[name] = 1000 + objectIds.Count;
             if (!created.ContainsKey(name)) created[name] = now;
             return objectIds[name];
+        }
+        #endregion
+
+        #region Schemas
+        /// <summary>
+        /// CREATE SCHEMA: a new SQLite database attached under the schema's name.
+        /// </summary>
+        public void AddSchema(SqliteConnection connection, string name)
+        {
+            Run(connection, "ATTACH ':memory:' AS " + name, null);
+            schemas.Add(name);
+            Refresh(connection);
         }
         #endregion
 
@@ -138,28 +168,35 @@ namespace SmartCodeGen.Stubs.SqlServer
         public void Refresh(SqliteConnection connection)
         {
             DateTime now = DateTime.Now;
-            foreach (string table in Tables) Run(connection, "DELETE FROM " + table.Substring(0, table.IndexOf('(')), null);
+            // Extended properties are kept: only sp_addextendedproperty writes them.
+            foreach (string table in Tables)
+                if (!table.StartsWith("sys.extended_properties")) Run(connection, "DELETE FROM " + table.Substring(0, table.IndexOf('(')), null);
             columnIds.Clear();
             columnNullable.Clear();
 
-            DataTable objects = Query(connection, "SELECT type, name, sql FROM main.sqlite_master WHERE type IN ('table', 'view') AND name NOT LIKE 'sqlite_%' ORDER BY rowid");
+            DataTable objects = new DataTable();
+            foreach (string schema in schemas)
+                objects.Merge(Query(connection, "SELECT " + Quote(schema) + " AS owner, type, name, sql FROM " + (schema == "dbo" ? "main" : schema) + ".sqlite_master WHERE type IN ('table', 'view') AND name NOT LIKE 'sqlite_%' ORDER BY rowid"));
             Dictionary<string, List<string[]>> keys = new Dictionary<string, List<string[]>>(StringComparer.OrdinalIgnoreCase);
             foreach (DataRow row in objects.Rows)
             {
+                string owner = (string)row["owner"];
+                string pragma = "PRAGMA " + (owner == "dbo" ? "main" : owner) + ".";
                 string name = (string)row["name"];
+                string qualified = QualifiedName(owner, name);
                 bool isView = (string)row["type"] == "view";
-                int id = Id(name, now);
-                Run(connection, "INSERT INTO INFORMATION_SCHEMA.TABLES VALUES (@p0, 'dbo', @p1, @p2)", new object[] { database, name, isView ? "VIEW" : "BASE TABLE" });
-                Run(connection, "INSERT INTO sys.sysobjects VALUES (@p0, @p1, @p2, @p3, @p3)", new object[] { name, id, isView ? "V" : "U", created[name] });
+                int id = Id(qualified, now);
+                Run(connection, "INSERT INTO INFORMATION_SCHEMA.TABLES VALUES (@p0, @p3, @p1, @p2)", new object[] { database, name, isView ? "VIEW" : "BASE TABLE", owner });
+                Run(connection, "INSERT INTO sys.sysobjects VALUES (@p0, @p1, @p2, @p4, @p3, @p3)", new object[] { name, id, isView ? "V" : "U", created[qualified], SchemaId(owner) });
                 if (isView)
                 {
                     string text;
-                    if (!viewTexts.TryGetValue(name, out text)) text = (string)row["sql"];
-                    Run(connection, "INSERT INTO INFORMATION_SCHEMA.VIEWS VALUES (@p0, 'dbo', @p1, @p2, 'NONE', 'NO')", new object[] { database, name, text });
+                    if (!viewTexts.TryGetValue(qualified, out text)) text = (string)row["sql"];
+                    Run(connection, "INSERT INTO INFORMATION_SCHEMA.VIEWS VALUES (@p0, @p3, @p1, @p2, 'NONE', 'NO')", new object[] { database, name, text, owner });
                 }
 
                 List<string> primaryKey = new List<string>();
-                foreach (DataRow column in Query(connection, "PRAGMA main.table_info(" + Quote(name) + ")").Rows)
+                foreach (DataRow column in Query(connection, pragma + "table_info(" + Quote(name) + ")").Rows)
                 {
                     string columnName = (string)column["name"];
                     int ordinal = Convert.ToInt32(column["cid"]) + 1;
@@ -167,35 +204,36 @@ namespace SmartCodeGen.Stubs.SqlServer
                     if (inKey) primaryKey.Add(columnName);
                     bool nullable = Convert.ToInt32(column["notnull"]) == 0 && !inKey;
                     SqlType type = SqlType.Parse(column["type"] as string) ?? SqlType.Parse("nvarchar(4000)");
-                    columnIds[name + "." + columnName] = ordinal;
-                    columnNullable[name + "." + columnName] = nullable;
-                    Run(connection, "INSERT INTO INFORMATION_SCHEMA.COLUMNS VALUES (@p0, 'dbo', @p1, @p2, @p3, @p4, @p5, @p6, @p7, @p8, @p9, @p10, @p11)",
+                    columnIds[qualified + "." + columnName] = ordinal;
+                    columnNullable[qualified + "." + columnName] = nullable;
+                    Run(connection, "INSERT INTO INFORMATION_SCHEMA.COLUMNS VALUES (@p0, @p12, @p1, @p2, @p3, @p4, @p5, @p6, @p7, @p8, @p9, @p10, @p11)",
                         new object[] { database, name, columnName, ordinal, column["dflt_value"], nullable ? "YES" : "NO", type.Name,
                             type.CharacterMaximumLength, type.NumericPrecision, type.NumericScale,
                             type.IsCharacter ? (type.Name.StartsWith("n") ? "UNICODE" : "iso_1") : null,
-                            type.IsCharacter ? "SQL_Latin1_General_CP1_CI_AS" : null });
+                            type.IsCharacter ? "SQL_Latin1_General_CP1_CI_AS" : null, owner });
                 }
                 if (isView) continue;
 
                 List<string[]> tableKeys = new List<string[]>();
                 if (primaryKey.Count > 0) tableKeys.Add(Key("PRIMARY KEY", ConstraintName((string)row["sql"], "PRIMARY\\s+KEY", primaryKey, "PK_" + name), primaryKey));
-                foreach (DataRow index in Query(connection, "PRAGMA main.index_list(" + Quote(name) + ")").Rows)
+                foreach (DataRow index in Query(connection, pragma + "index_list(" + Quote(name) + ")").Rows)
                 {
                     if ((string)index["origin"] != "u") continue;
                     List<string> columns = new List<string>();
-                    foreach (DataRow member in Query(connection, "PRAGMA main.index_info(" + Quote((string)index["name"]) + ")").Rows) columns.Add((string)member["name"]);
+                    foreach (DataRow member in Query(connection, pragma + "index_info(" + Quote((string)index["name"]) + ")").Rows) columns.Add((string)member["name"]);
                     tableKeys.Add(Key("UNIQUE", ConstraintName((string)row["sql"], "UNIQUE", columns, "UQ_" + name + "_" + string.Join("_", columns.ToArray())), columns));
                 }
-                keys[name] = tableKeys;
+                keys[qualified] = tableKeys;
             }
 
             foreach (DataRow row in objects.Rows)
             {
+                string owner = (string)row["owner"];
                 string name = (string)row["name"];
-                if (!keys.ContainsKey(name)) continue;
-                List<string[]> tableKeys = keys[name];
+                if (!keys.ContainsKey(QualifiedName(owner, name))) continue;
+                List<string[]> tableKeys = keys[QualifiedName(owner, name)];
                 Dictionary<long, List<DataRow>> foreignKeys = new Dictionary<long, List<DataRow>>();
-                foreach (DataRow member in Query(connection, "PRAGMA main.foreign_key_list(" + Quote(name) + ")").Rows)
+                foreach (DataRow member in Query(connection, "PRAGMA " + (owner == "dbo" ? "main" : owner) + ".foreign_key_list(" + Quote(name) + ")").Rows)
                 {
                     long fk = Convert.ToInt64(member["id"]);
                     if (!foreignKeys.ContainsKey(fk)) foreignKeys[fk] = new List<DataRow>();
@@ -203,7 +241,7 @@ namespace SmartCodeGen.Stubs.SqlServer
                 }
                 foreach (List<DataRow> members in foreignKeys.Values)
                 {
-                    string referenced = (string)members[0]["table"];
+                    string referenced = QualifiedName(owner, (string)members[0]["table"]);
                     List<string> from = new List<string>(), to = new List<string>();
                     foreach (DataRow member in members)
                     {
@@ -218,24 +256,25 @@ namespace SmartCodeGen.Stubs.SqlServer
                                 unique = key[1];
                                 break;
                             }
-                    string[] foreignKey = Key("FOREIGN KEY", ConstraintName((string)row["sql"], "FOREIGN\\s+KEY", from, "FK_" + name + "_" + referenced), from);
+                    string[] foreignKey = Key("FOREIGN KEY", ConstraintName((string)row["sql"], "FOREIGN\\s+KEY", from, "FK_" + name + "_" + (string)members[0]["table"]), from);
                     tableKeys.Add(foreignKey);
-                    Run(connection, "INSERT INTO INFORMATION_SCHEMA.REFERENTIAL_CONSTRAINTS VALUES (@p0, 'dbo', @p1, @p0, 'dbo', @p2, 'SIMPLE', 'NO ACTION', 'NO ACTION')", new object[] { database, foreignKey[1], unique });
+                    Run(connection, "INSERT INTO INFORMATION_SCHEMA.REFERENTIAL_CONSTRAINTS VALUES (@p0, @p3, @p1, @p0, @p3, @p2, 'SIMPLE', 'NO ACTION', 'NO ACTION')", new object[] { database, foreignKey[1], unique, owner });
                 }
                 foreach (string[] key in tableKeys)
                 {
-                    Run(connection, "INSERT INTO INFORMATION_SCHEMA.TABLE_CONSTRAINTS VALUES (@p0, 'dbo', @p1, @p0, 'dbo', @p2, @p3, 'NO', 'NO')", new object[] { database, key[1], name, key[0] });
-                    Run(connection, "INSERT INTO sys.sysobjects VALUES (@p0, @p1, @p2, @p3, @p3)",
-                        new object[] { key[1], Id(key[1], now), key[0] == "PRIMARY KEY" ? "PK" : key[0] == "UNIQUE" ? "UQ" : "F", created[key[1]] });
+                    string constraint = QualifiedName(owner, key[1]);
+                    Run(connection, "INSERT INTO INFORMATION_SCHEMA.TABLE_CONSTRAINTS VALUES (@p0, @p4, @p1, @p0, @p4, @p2, @p3, 'NO', 'NO')", new object[] { database, key[1], name, key[0], owner });
+                    Run(connection, "INSERT INTO sys.sysobjects VALUES (@p0, @p1, @p2, @p4, @p3, @p3)",
+                        new object[] { key[1], Id(constraint, now), key[0] == "PRIMARY KEY" ? "PK" : key[0] == "UNIQUE" ? "UQ" : "F", created[constraint], SchemaId(owner) });
                     for (int i = 2; i < key.Length; i++)
-                        Run(connection, "INSERT INTO INFORMATION_SCHEMA.KEY_COLUMN_USAGE VALUES (@p0, 'dbo', @p1, @p0, 'dbo', @p2, @p3, @p4)", new object[] { database, key[1], name, key[i], i - 1 });
+                        Run(connection, "INSERT INTO INFORMATION_SCHEMA.KEY_COLUMN_USAGE VALUES (@p0, @p5, @p1, @p0, @p5, @p2, @p3, @p4)", new object[] { database, key[1], name, key[i], i - 1, owner });
                 }
             }
 
             foreach (StoredProcedure procedure in procedures.Values)
             {
                 Run(connection, "INSERT INTO INFORMATION_SCHEMA.ROUTINES VALUES (@p0, 'dbo', @p1, 'PROCEDURE', @p2, @p3, @p3)", new object[] { database, procedure.Name, procedure.Text, procedure.Created });
-                Run(connection, "INSERT INTO sys.sysobjects VALUES (@p0, @p1, 'P', @p2, @p2)", new object[] { procedure.Name, Id(procedure.Name, procedure.Created), procedure.Created });
+                Run(connection, "INSERT INTO sys.sysobjects VALUES (@p0, @p1, 'P', 1, @p2, @p2)", new object[] { procedure.Name, Id(procedure.Name, procedure.Created), procedure.Created });
                 for (int i = 0; i < procedure.Parameters.Count; i++)
                 {
                     ProcedureParameter parameter = procedure.Parameters[i];

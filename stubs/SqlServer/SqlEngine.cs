@@ -31,6 +31,7 @@ namespace SmartCodeGen.Stubs.SqlServer
             this.databaseName = databaseName;
             SqliteFunction.RegisterFunction(typeof(ObjectIdFunction));
             SqliteFunction.RegisterFunction(typeof(ColumnPropertyFunction));
+            SqliteFunction.RegisterFunction(typeof(SchemaIdFunction));
             connection = new SqliteConnection("Data Source=:memory:");
             connection.Open();
             catalog = new Catalog(connection, databaseName);
@@ -59,7 +60,7 @@ namespace SmartCodeGen.Stubs.SqlServer
             {
                 string sql = SetOptions(batch, ref fmtOnly);
                 string statement = Regex.Replace(sql, @"^(\s+|--[^\n]*\n|/\*.*?\*/)*", "", RegexOptions.Singleline);
-                Match create = Regex.Match(statement, @"^CREATE\s+(PROC|PROCEDURE|VIEW)\s+(\[?dbo\]?\.)?\[?(\w+)\]?", RegexOptions.IgnoreCase);
+                Match create = Regex.Match(statement, @"^CREATE\s+(PROC|PROCEDURE|VIEW)\s+(?:\[?(\w+)\]?\.)?\[?(\w+)\]?", RegexOptions.IgnoreCase);
                 if (create.Success && create.Groups[1].Value.ToUpperInvariant().StartsWith("PROC"))
                 {
                     StoredProcedure procedure = ParseProcedure(create.Groups[3].Value, sql.Trim(), statement.Substring(create.Length));
@@ -67,7 +68,13 @@ namespace SmartCodeGen.Stubs.SqlServer
                     catalog.Refresh(connection);
                     return new List<ResultSet>();
                 }
-                if (create.Success) catalog.ViewTexts[create.Groups[3].Value] = sql.Trim();
+                if (create.Success) catalog.ViewTexts[Catalog.QualifiedName(create.Groups[2].Success ? create.Groups[2].Value : "dbo", create.Groups[3].Value)] = sql.Trim();
+                Match schema = Regex.Match(statement, @"^CREATE\s+SCHEMA\s+\[?(\w+)\]?\s*;?\s*$", RegexOptions.IgnoreCase);
+                if (schema.Success)
+                {
+                    catalog.AddSchema(connection, schema.Groups[1].Value);
+                    return new List<ResultSet>();
+                }
 
                 Match exec = Regex.Match(statement, @"^EXEC(UTE)?\s+(\[?dbo\]?\.)?\[?(\w+)\]?\s*(.*)$", RegexOptions.IgnoreCase | RegexOptions.Singleline);
                 if (exec.Success)
@@ -173,6 +180,7 @@ namespace SmartCodeGen.Stubs.SqlServer
 
             string table = schema["BaseTableName"] as string;
             string source = schema["BaseColumnName"] as string;
+            if (!string.IsNullOrEmpty(table) && schema["BaseCatalogName"] as string != "main") table = schema["BaseCatalogName"] + "." + table;
             bool? nullable = string.IsNullOrEmpty(table) ? null : catalog.IsNullable(table, source);
             if (nullable.HasValue)
             {
@@ -220,11 +228,11 @@ namespace SmartCodeGen.Stubs.SqlServer
             }
             sql = Regex.Replace(text.ToString(), @"(\[dbo\]|\bdbo)\s*\.\s*", "", RegexOptions.IgnoreCase);
             sql = Regex.Replace(sql, @"\b(NON)?CLUSTERED\b", "", RegexOptions.IgnoreCase);
-            Match table = Regex.Match(sql, @"CREATE\s+TABLE\s+\[?(\w+)\]?", RegexOptions.IgnoreCase);
+            Match table = Regex.Match(sql, @"CREATE\s+TABLE\s+((?:\[?\w+\]?\.)?\[?\w+\]?)", RegexOptions.IgnoreCase);
             if (table.Success)
             {
                 foreach (Match m in Regex.Matches(sql, @"\[?(\w+)\]?\s+int\s+IDENTITY\s*\(\s*\d+\s*,\s*\d+\s*\)", RegexOptions.IgnoreCase))
-                    catalog.IdentityColumns.Add(table.Groups[1].Value + "." + m.Groups[1].Value);
+                    catalog.IdentityColumns.Add(Regex.Replace(table.Groups[1].Value, @"[\[\]]", "") + "." + m.Groups[1].Value);
                 sql = Regex.Replace(sql, @"\bint\s+IDENTITY\s*\(\s*\d+\s*,\s*\d+\s*\)", "INTEGER", RegexOptions.IgnoreCase);
             }
             return sql;

@@ -7,7 +7,7 @@ namespace SmartCodeGen.Tests
 {
     /// <summary>
     /// Every DBSchema lookup through MSSql2005DBSchemaProvider, the default provider of the test
-    /// configuration, against the stand-in loaded with examples/sample.sql.
+    /// configuration, against the stand-in loaded with examples/sample.sql and sales.sql.
     /// </summary>
     public class MSSql2005ProviderTests
     {
@@ -17,9 +17,16 @@ namespace SmartCodeGen.Tests
             return new DatabaseSchema(StandIn.ConnectionString, string.Empty);
         }
 
-        private static TableSchema Table(string name)
+        private static TableSchema Table(string owner, string name)
         {
-            return DBSchema.GetTables(Database())[name];
+            return DBSchema.GetTables(Database())[owner, name];
+        }
+
+        private static ViewSchema View(string owner, string name)
+        {
+            foreach (ViewSchema view in DBSchema.GetViews(Database()))
+                if (view.Owner == owner && view.Name == name) return view;
+            return null;
         }
 
         private static CommandSchema Command()
@@ -39,16 +46,17 @@ namespace SmartCodeGen.Tests
         {
             TableSchemaCollection tables = DBSchema.GetTables(Database());
 
-            Assert.Equal(3, tables.Count);
+            Assert.Equal(4, tables.Count);
             Assert.Equal("Categories", tables[0].Name);
-            Assert.Equal("dbo", tables[1].Owner);
-            Assert.True(tables[1].DateCreated > DateTime.Now.AddDays(-1));
+            Assert.NotNull(tables["sales", "Products"]);
+            Assert.Equal("dbo", tables[3].Owner);
+            Assert.True(tables[3].DateCreated > DateTime.Now.AddDays(-1));
         }
 
         [Fact]
         public void TableColumnsCarryTypesSizesAndNullability()
         {
-            ColumnSchemaCollection columns = Table("Products").Columns;
+            ColumnSchemaCollection columns = Table("dbo", "Products").Columns;
 
             Assert.Equal(9, columns.Count);
             Assert.Equal(DbType.Int32, columns["ProductId"].DataType);
@@ -64,7 +72,7 @@ namespace SmartCodeGen.Tests
             Assert.Equal(DbType.AnsiString, columns["Code"].DataType);
             Assert.Equal(DbType.DateTime, columns["AddedOn"].DataType);
 
-            columns = Table("Suppliers").Columns;
+            columns = Table("dbo", "Suppliers").Columns;
             Assert.Equal(DbType.StringFixedLength, columns["SupplierCode"].DataType);
             Assert.Equal(5, columns["SupplierCode"].Size);
             Assert.Equal(4, columns["TaxId"].Size);
@@ -76,7 +84,7 @@ namespace SmartCodeGen.Tests
         [Fact]
         public void PrimaryKeyNamesItsColumns()
         {
-            PrimaryKeySchema key = DBSchema.GetTablePrimaryKey(Table("Products"));
+            PrimaryKeySchema key = DBSchema.GetTablePrimaryKey(Table("dbo", "Products"));
 
             Assert.Equal("PK_Products", key.Name);
             Assert.Single(key.MemberColumns);
@@ -86,7 +94,7 @@ namespace SmartCodeGen.Tests
         [Fact]
         public void ForeignKeysNameBothEnds()
         {
-            TableKeySchemaCollection keys = DBSchema.GetTableKeys(Table("Products"));
+            TableKeySchemaCollection keys = DBSchema.GetTableKeys(Table("dbo", "Products"));
 
             Assert.Single(keys);
             Assert.Equal("FK_Products_Categories", keys[0].Name);
@@ -94,13 +102,13 @@ namespace SmartCodeGen.Tests
             Assert.Equal(new string[] { "CategoryId" }, keys[0].ForeignKeyMemberColumns);
             Assert.Equal("Categories", keys[0].PrimaryKeyTable);
             Assert.Equal(new string[] { "CategoryId" }, keys[0].PrimaryKeyMemberColumns);
-            Assert.Empty(DBSchema.GetTableKeys(Table("Categories")));
+            Assert.Empty(DBSchema.GetTableKeys(Table("dbo", "Categories")));
         }
 
         [Fact]
         public void IndexesArePrimaryKeyAndUniqueConstraints()
         {
-            IndexSchemaCollection indexes = DBSchema.GetTableIndexes(Table("Categories"));
+            IndexSchemaCollection indexes = DBSchema.GetTableIndexes(Table("dbo", "Categories"));
 
             Assert.Equal(2, indexes.Count);
             Assert.True(indexes[0].IsPrimaryKey);
@@ -113,12 +121,13 @@ namespace SmartCodeGen.Tests
         [Fact]
         public void TableDataHasTheRows()
         {
-            DataTable data = DBSchema.GetTableData(Table("Products"));
+            DataTable data = DBSchema.GetTableData(Table("dbo", "Products"));
 
             Assert.Equal(3, data.Rows.Count);
             Assert.Equal("Chai", data.Rows[0]["ProductName"]);
             Assert.Equal(18.00m, data.Rows[0]["UnitPrice"]);
             Assert.Equal(DBNull.Value, data.Rows[2]["UnitsInStock"]);
+            Assert.Equal("Ikura", DBSchema.GetTableData(Table("sales", "Products")).Rows[0]["ProductName"]);
         }
 
         [Fact]
@@ -126,16 +135,16 @@ namespace SmartCodeGen.Tests
         {
             ViewSchemaCollection views = DBSchema.GetViews(Database());
 
-            Assert.Equal(2, views.Count);
+            Assert.Equal(3, views.Count);
             Assert.Equal("CategoryNames", views[0].Name);
-            Assert.Equal("CurrentProducts", views[1].Name);
-            Assert.Equal("dbo", views[1].Owner);
+            Assert.NotNull(View("dbo", "CurrentProducts"));
+            Assert.NotNull(View("sales", "CurrentProducts"));
         }
 
         [Fact]
         public void ViewColumnsTextAndData()
         {
-            ViewSchema view = DBSchema.GetViews(Database())[1];
+            ViewSchema view = View("dbo", "CurrentProducts");
 
             ViewColumnSchemaCollection columns = DBSchema.GetViewColumns(view);
             Assert.Equal(3, columns.Count);
@@ -144,6 +153,7 @@ namespace SmartCodeGen.Tests
             Assert.Equal(2, columns[2].Scale);
             Assert.StartsWith("-- Products that are still sold", DBSchema.GetViewText(view));
             Assert.Equal(2, DBSchema.GetViewData(view).Rows.Count);
+            Assert.Equal(1, DBSchema.GetViewData(View("sales", "CurrentProducts")).Rows.Count);
         }
 
         [Fact]
@@ -186,13 +196,13 @@ namespace SmartCodeGen.Tests
         [Fact]
         public void ExtendedPropertiesOfTableAndColumn()
         {
-            TableSchema table = Table("Products");
+            TableSchema table = Table("dbo", "Products");
 
             Assert.Equal("Goods for sale", table.ExtendedProperties["MS_Description"].Value);
             Assert.Equal(DbType.String, table.ExtendedProperties["MS_Description"].DataType);
             Assert.Equal("Price of one unit", table.Columns["UnitPrice"].ExtendedProperties["MS_Description"].Value);
             Assert.Empty(table.Columns["ProductName"].ExtendedProperties);
-            Assert.Empty(Table("Categories").ExtendedProperties);
+            Assert.Empty(Table("dbo", "Categories").ExtendedProperties);
         }
 
         [Fact]
