@@ -12,7 +12,7 @@ namespace SmartCodeGen.Stubs.SqlServer
 {
     /// <summary>
     /// Runs T-SQL batches on one in-memory SQLite database: what SQLite can run is handed on, after
-    /// the few rewrites it needs; CREATE PROCEDURE, EXEC and SET FMTONLY are handled here.
+    /// the few rewrites it needs; CREATE PROCEDURE, CREATE SCHEMA, EXEC and SET FMTONLY are handled here.
     /// </summary>
     public class SqlEngine
     {
