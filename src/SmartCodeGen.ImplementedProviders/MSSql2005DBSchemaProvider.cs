@@ -388,7 +388,7 @@ namespace SmartCodeGen.ImplementedProviders
             TableKeyInfoCollection tableKeyColumns = new TableKeyInfoCollection();
 
             string constraintName;
-            TableKeyInfo key1;
+            TableKeyInfo foreignKeyInfo;
             try
             {
                 connection.Open();
@@ -398,8 +398,8 @@ namespace SmartCodeGen.ImplementedProviders
                     constraintName = (string)reader["CONSTRAINT_NAME"];
                     // Only the constraint name and the owning table are known at this step. The
                     // column fields stay empty until the later queries fill them.
-                    key1 = new TableKeyInfo(constraintName, "", 0, table.Name);
-                    tableKeyColumns.Add(key1);
+                    foreignKeyInfo = new TableKeyInfo(constraintName, "", 0, table.Name);
+                    tableKeyColumns.Add(foreignKeyInfo);
                 }
             }
             catch
@@ -413,7 +413,7 @@ namespace SmartCodeGen.ImplementedProviders
                 connection.Close();
             }
 
-            foreach (TableKeyInfo key2 in tableKeyColumns)
+            foreach (TableKeyInfo foreignKey in tableKeyColumns)
             {
                 ArrayList al = new ArrayList();
                 string sqlCommand2 = 
@@ -433,7 +433,7 @@ namespace SmartCodeGen.ImplementedProviders
                 SqlCommand cmd2 = new SqlCommand(sqlCommand2, conn2);
                 AddTextParameter(cmd2, "@catalog", table.Database.Name);
                 AddTextParameter(cmd2, "@tableName", table.Name);
-                AddTextParameter(cmd2, "@constraintName", key2.ConstraintName);
+                AddTextParameter(cmd2, "@constraintName", foreignKey.ConstraintName);
                 SqlDataReader reader2 = null;
                 try
                 {
@@ -471,7 +471,7 @@ namespace SmartCodeGen.ImplementedProviders
 
                 SqlConnection conn3 = new SqlConnection(table.ConnectionString);
                 SqlCommand cmd3 = new SqlCommand(sqlCommand3, conn3);
-                AddTextParameter(cmd3, "@constraintName", key2.ConstraintName);
+                AddTextParameter(cmd3, "@constraintName", foreignKey.ConstraintName);
                 AddTextParameter(cmd3, "@catalog", table.Database.Name);
                 SqlDataReader reader3 = null;
                 try
@@ -517,9 +517,9 @@ namespace SmartCodeGen.ImplementedProviders
                 }
 
                 key = new TableKeySchema(table.Database,
-                                    key2.ConstraintName,
+                                    foreignKey.ConstraintName,
                                     sourceColumns,
-                                    key2.TableName,
+                                    foreignKey.TableName,
                                     destinationColumns,
                                     destinationTableName);
                 keys.Add(key);
@@ -579,7 +579,7 @@ namespace SmartCodeGen.ImplementedProviders
 
             // A table has at most one primary key, so the loop runs zero or one time. When it runs
             // zero times the method returns null.
-            foreach (TableKeyInfo key1 in tableKeyColumns)
+            foreach (TableKeyInfo primaryKeyInfo in tableKeyColumns)
             {
                 ArrayList al = new ArrayList();
                 string sqlCommand2 = 
@@ -599,7 +599,7 @@ namespace SmartCodeGen.ImplementedProviders
                 SqlCommand cmd2 = new SqlCommand(sqlCommand2, conn2);
                 AddTextParameter(cmd2, "@catalog", table.Database.Name);
                 AddTextParameter(cmd2, "@tableName", table.Name);
-                AddTextParameter(cmd2, "@constraintName", key1.ConstraintName);
+                AddTextParameter(cmd2, "@constraintName", primaryKeyInfo.ConstraintName);
                 SqlDataReader reader2 = null;
                 try
                 {
@@ -622,7 +622,7 @@ namespace SmartCodeGen.ImplementedProviders
                     conn2.Close();
                 }
                 string[] keyColumns = (string[])al.ToArray(typeof(string));
-                primaryKey = new PrimaryKeySchema(table, key1.ConstraintName, keyColumns);
+                primaryKey = new PrimaryKeySchema(table, primaryKeyInfo.ConstraintName, keyColumns);
             }
             return primaryKey;
 

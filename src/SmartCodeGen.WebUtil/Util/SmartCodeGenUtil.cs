@@ -71,11 +71,11 @@ namespace SmartCodeGen.WebUtil.Util
         {
             int j = 0;
             Type[] parameterTypes = new Type[constructorParameters.Length];
-            foreach (object obj1 in constructorParameters)
+            foreach (object parameter in constructorParameters)
             {
                 // Types are taken from runtime values, so a null argument throws here and argument
                 // types must match the constructor exactly.
-                parameterTypes[j] = obj1.GetType();
+                parameterTypes[j] = parameter.GetType();
                 j++;
             }
 
