@@ -46,14 +46,11 @@ namespace SmartCodeGen.ImplementedProviders
         /// <returns>The name of the target DatabaseSchema database</returns>
         public override string GetDatabaseName(DatabaseSchema database)
         {
-            string p_DatabaseName = null;
-            
             using (SqlConnection connection = new SqlConnection(database.ConnectionString))
             {
                 // Open connection
                 connection.Open();
-                p_DatabaseName = connection.Database;
-                return p_DatabaseName;
+                return connection.Database;
             }
         }
 

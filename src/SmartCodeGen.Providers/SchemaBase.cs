@@ -42,8 +42,6 @@ namespace SmartCodeGen.Providers {
 			get {
 				if (extendedProperties == null) {
 					if (this.extendedProperties == null ) {
-						extendedProperties = new ExtendedPropertyCollection();
-						
 						extendedProperties = DBSchema.GetExtendedProperties(this);
 					}else {
 						ExtendedPropertyCollection tempExtendedProperties = DBSchema.GetExtendedProperties(this);

@@ -49,9 +49,8 @@ namespace SmartCodeGeneratorXsdConsole
         public void Generate()
         {
             // Read the schema file.
-            string path = _xsdpath;
             XmlSchema xsd;
-            using (FileStream fs = new FileStream(path, FileMode.Open, FileAccess.Read))
+            using (FileStream fs = new FileStream(_xsdpath, FileMode.Open, FileAccess.Read))
             {
                 // With a null validation handler, a malformed schema throws instead of being read
                 // partially.

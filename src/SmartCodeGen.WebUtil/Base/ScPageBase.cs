@@ -79,9 +79,7 @@ namespace SmartCodeGen.WebUtil.Base
         protected void _LoadUIProperties(object sender, EventArgs e)
         {
             Control ctl = ((ScEventArgs) e).Item["control"] as Control;
-            object pobj = TheProperties;
-
-            PropertyInfo[] infos = pobj.GetType().GetProperties();
+            PropertyInfo[] infos = TheProperties.GetType().GetProperties();
             UserControl newCtl;
 
             for (int i = 0; i < infos.Length; i++)

@@ -30,7 +30,7 @@ namespace SmartCodeGen.WebUtil.PropTypes
 			if (objs != null)
 			{
 				for(int i=0; i<objs.Length;i++)
-					Add(0 , ((string) objs[i]) );
+					Add(0 , objs[i] );
 			}
 		}
 

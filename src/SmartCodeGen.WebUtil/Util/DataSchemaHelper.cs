@@ -113,7 +113,6 @@ namespace SmartCodeGen.WebUtil.Util
 					cschema.IsUnique = (bool)dr["IsUnique"];
 					// IsKey can be DBNull, so a non-bool value counts as false.
 					cschema.IsKey = dr["IsKey"] is bool && (bool)dr["IsKey"];
-					cschema.IsReadOnly = (bool)dr["IsReadOnly"];
 					cschema.TableSchema =  tSchema;
 					tSchema.ColumnSchemas.Add(cschema);
 				}

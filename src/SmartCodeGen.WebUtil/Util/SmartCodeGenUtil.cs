@@ -17,24 +17,18 @@ namespace SmartCodeGen.WebUtil.Util
         /// </summary>
         public string GeneratedOutputAsText(System.Web.UI.Page page, InputTemplateAndOutputPath io , EventArgs e)
 		{
-			string output = string.Empty;
-   
 			System.Web.UI.UserControl ctl
 				= page.LoadControl(io.InputPathFilename) as System.Web.UI.UserControl;
 
-			output = GetGeneratedTemplateCode(ctl , e);
-			return output;
+			return GetGeneratedTemplateCode(ctl , e);
 		}
 
         public string GeneratedOutputAsText(System.Web.UI.Page page, string templateFileNamePath, EventArgs e)
         {
-            string output = string.Empty;
-
             System.Web.UI.UserControl ctl
                 = page.LoadControl(templateFileNamePath) as System.Web.UI.UserControl;
 
-            output = GetGeneratedTemplateCode(ctl, e);
-            return output;
+            return GetGeneratedTemplateCode(ctl, e);
         }
 
 		/// <summary>
@@ -48,7 +42,6 @@ namespace SmartCodeGen.WebUtil.Util
 			{
 				((ScTemplateBase) ctl).PreGenerateTemplateCode(this , e);
 				output= GetGeneratedTemplateCode((ScTemplateBase) ctl);
-				ctl = null;
 			}
 			return output;
 		}
@@ -109,12 +102,10 @@ namespace SmartCodeGen.WebUtil.Util
 		/// </summary>
 		public void GenerateOutputAsFile(System.Web.UI.Page page, InputTemplateAndOutputPath io , EventArgs e)
 		{
-			string output = string.Empty;
-   
 			System.Web.UI.UserControl ctl 
 				= page.LoadControl(io.InputPathFilename) as System.Web.UI.UserControl;
             
-			output = GetGeneratedTemplateCode(ctl , e);
+			string output = GetGeneratedTemplateCode(ctl , e);
 
             FileInfo fileName = new System.IO.FileInfo(io.OutputPathFilename);
 
