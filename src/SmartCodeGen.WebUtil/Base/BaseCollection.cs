@@ -15,7 +15,7 @@ namespace SmartCodeGen.WebUtil.Base
 		ISerializable
 	{
 		/// <summary>
-		/// Never read by the shown code and independent of Count.
+		/// Not read anywhere in this library, and independent of Count.
 		/// </summary>
 		public int VirtualCount = 0;
 

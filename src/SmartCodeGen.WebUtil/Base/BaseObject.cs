@@ -17,7 +17,7 @@ namespace SmartCodeGen.WebUtil.Base
 		protected readonly string defaultString = string.Empty;
 		protected readonly int	 defaultInteger = -1;
 		/// <summary>
-		/// These defaults are not used by the shown code.
+		/// These defaults are not used anywhere in this library.
 		/// </summary>
 		protected readonly int defaultYear = 1753;
 		protected readonly int defaultMonth = 1;
